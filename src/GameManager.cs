@@ -31,6 +31,7 @@ public class GameManager : MonoBehaviour
         // carMat is a shared material, so changing its colour recolours every renderer that uses
         // it.
         CreateCarMaterial(carMat);
+        SpawnPlayer();
     }
 
     /// <summary>
