@@ -34,31 +34,23 @@ namespace GooglePlayGames
         public void Authenticate(Action<bool> callback)
         {
             authenticated = true;
-            Log("signed in");
             callback(true);
         }
 
         public void ReportScore(long score, string board, Action<bool> callback)
         {
             if (authenticated && score > scores.GetValueOrDefault(board)) scores[board] = score;
-            Log("score " + score + " reported to " + board);
             callback(authenticated);
         }
 
         public void ReportProgress(string achievementID, double progress, Action<bool> callback)
         {
             if (authenticated && progress >= 100) achievements.Add(achievementID);
-            Log("achievement " + achievementID + " at " + progress);
             callback(authenticated);
         }
 
         public void ShowLeaderboardUI(string board) => Debug.Log("[Play Games] " + board + ": best " + scores.GetValueOrDefault(board));
 
         public void ShowAchievementsUI() => Debug.Log("[Play Games] unlocked: " + string.Join(", ", achievements));
-
-        void Log(string message)
-        {
-            if (DebugLogEnabled) Debug.Log("[Play Games] " + message);
-        }
     }
 }

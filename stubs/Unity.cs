@@ -1,5 +1,5 @@
-// Stand-in for the Unity engine (UnityEngine, UnityEngine.UI, UnityEngine.SocialPlatforms): only the
-// members that the game's scripts and the example call, and Engine, the player loop, for the host.
+// Stand-in for the Unity engine (UnityEngine): only the members that the game's scripts and the
+// example call, and Engine, the player loop, for the host.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -7,450 +7,390 @@ using System.Linq;
 using System.Reflection;
 using UnityEngine.SocialPlatforms;
 
-namespace UnityEngine
+namespace UnityEngine;
+
+public class Object
 {
-    public class Object
+    public string name;
+
+    /// <summary>A copy's fields that point inside the copied hierarchy point at their counterparts.</summary>
+    public static GameObject Instantiate(GameObject original, Transform parent)
     {
-        public string name;
-
-        /// <summary>Copies the object and its children; a field that points inside the copied
-        /// hierarchy is pointed at the copy's counterpart.</summary>
-        public static GameObject Instantiate(GameObject original, Transform parent)
-        {
-            var map = new Dictionary<object, object>();
-            GameObject copy = Copy(original, parent, map);
-            copy.active = true;
-            foreach (Component c in map.Values.OfType<Component>())
-                for (Type t = c.GetType(); t != typeof(Object); t = t.BaseType)
-                    foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                        if (f.GetValue(c) is Object o && map.TryGetValue(o, out object counterpart))
-                            f.SetValue(c, counterpart);
-            foreach (MonoBehaviour b in map.Values.OfType<MonoBehaviour>().Where(b => b.gameObject.activeInHierarchy))
-                Engine.Call(b, "Awake");
-            return copy;
-        }
-
-        public static GameObject Instantiate(GameObject original, Vector3 position, Quaternion rotation, Transform parent = null)
-        {
-            GameObject copy = Instantiate(original, parent);
-            copy.transform.position = position;
-            copy.transform.rotation = rotation;
-            return copy;
-        }
-
-        static GameObject Copy(GameObject source, Transform parent, Dictionary<object, object> map)
-        {
-            var copy = new GameObject(source.name) { active = source.active };
-            copy.transform.localPosition = source.transform.localPosition;
-            copy.transform.localRotation = source.transform.localRotation;
-            copy.transform.SetParent(parent);
-            map[source] = copy;
-            map[source.transform] = copy.transform;
-            foreach (Component c in source.components)
-                map[c] = c.Clone(copy);
-            foreach (Transform child in source.transform.children)
-                Copy(child.gameObject, copy.transform, map);
-            return copy;
-        }
-
-        /// <summary>Takes effect at the end of the frame, children too.</summary>
-        public static void Destroy(Object obj)
-        {
-            if (obj != null) Engine.destroying.Add((GameObject)obj);
-        }
-
-        public static T[] FindObjectsOfType<T>() =>
-            Engine.objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<T>()).ToArray();
+        var map = new Dictionary<object, object>();
+        GameObject copy = Copy(original, parent, map);
+        copy.activeSelf = true;
+        foreach (Component c in map.Values.OfType<Component>())
+            for (Type t = c.GetType(); t != typeof(Object); t = t.BaseType)
+                foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                    if (f.GetValue(c) is Object o && map.TryGetValue(o, out object counterpart))
+                        f.SetValue(c, counterpart);
+        foreach (MonoBehaviour b in map.Values.OfType<MonoBehaviour>().Where(b => b.gameObject.activeInHierarchy))
+            Engine.Call(b, "Awake");
+        return copy;
     }
 
-    public class GameObject : Object
+    public static GameObject Instantiate(GameObject original, Vector3 position, Quaternion rotation, Transform parent = null)
     {
-        internal bool active = true, destroyed;
-        internal List<Component> components = new List<Component>();
-        public readonly Transform transform;
-
-        public GameObject(string name)
-        {
-            this.name = name;
-            transform = new Transform { gameObject = this };
-            Engine.objects.Add(this);
-        }
-
-        public GameObject gameObject => this;
-        public bool activeSelf => active;
-        public bool activeInHierarchy => active && !destroyed && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
-        public void SetActive(bool value) => active = value;
-        public T GetComponent<T>() => components.OfType<T>().FirstOrDefault();
-
-        public T AddComponent<T>() where T : Component, new()
-        {
-            var c = new T { gameObject = this };
-            components.Add(c);
-            if (c is MonoBehaviour && activeInHierarchy) Engine.Call(c, "Awake");
-            return c;
-        }
+        GameObject copy = Instantiate(original, parent);
+        copy.transform.position = position;
+        copy.transform.rotation = rotation;
+        return copy;
     }
 
-    public class Component : Object
+    static GameObject Copy(GameObject source, Transform parent, Dictionary<object, object> map)
     {
-        public GameObject gameObject { get; internal set; }
-        public Transform transform => gameObject.transform;
-
-        internal Component Clone(GameObject owner)
-        {
-            var c = (Component)MemberwiseClone();
-            c.gameObject = owner;
-            owner.components.Add(c);
-            if (c is MonoBehaviour b) b.started = false;
-            return c;
-        }
+        var copy = new GameObject(source.name) { activeSelf = source.activeSelf };
+        copy.transform.localPosition = source.transform.localPosition;
+        copy.transform.localRotation = source.transform.localRotation;
+        copy.transform.SetParent(parent);
+        map[source] = copy;
+        map[source.transform] = copy.transform;
+        foreach (Component c in source.components)
+            map[c] = c.Clone(copy);
+        foreach (Transform child in source.transform.children)
+            Copy(child.gameObject, copy.transform, map);
+        return copy;
     }
 
-    public class MonoBehaviour : Component
+    /// <summary>Takes effect at the end of the frame, children too.</summary>
+    public static void Destroy(Object obj)
     {
-        internal bool started;
+        if (obj != null) Engine.destroying.Add((GameObject)obj);
     }
 
-    public class Transform : Component
+    public static T[] FindObjectsOfType<T>() =>
+        Engine.objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<T>()).ToArray();
+}
+
+public class GameObject : Object
+{
+    internal bool destroyed;
+    internal List<Component> components = new List<Component>();
+    public readonly Transform transform;
+
+    public GameObject(string name)
     {
-        public Vector3 localPosition;
-        public Quaternion localRotation = Quaternion.identity;
-        public Transform parent { get; private set; }
-        internal List<Transform> children = new List<Transform>();
-
-        public void SetParent(Transform newParent)
-        {
-            parent?.children.Remove(this);
-            parent = newParent;
-            newParent?.children.Add(this);
-        }
-
-        public Vector3 position
-        {
-            get => parent == null ? localPosition : parent.position + parent.rotation * localPosition;
-            set => localPosition = parent == null ? value : Quaternion.Inverse(parent.rotation) * (value - parent.position);
-        }
-
-        public Quaternion rotation
-        {
-            get => parent == null ? localRotation : parent.rotation * localRotation;
-            set => localRotation = parent == null ? value : Quaternion.Inverse(parent.rotation) * value;
-        }
-
-        public Vector3 forward => rotation * Vector3.forward;
-
-        public void Rotate(Vector3 eulers, Space relativeTo = Space.Self)
-        {
-            if (relativeTo == Space.Self) localRotation = localRotation * Quaternion.Euler(eulers);
-            else rotation = Quaternion.Euler(eulers) * rotation;
-        }
+        this.name = name;
+        transform = new Transform { gameObject = this };
+        Engine.objects.Add(this);
     }
 
-    public enum Space { World, Self }
+    public GameObject gameObject => this;
+    public bool activeSelf { get; internal set; } = true;
+    public bool activeInHierarchy => activeSelf && !destroyed && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
+    public void SetActive(bool value) => activeSelf = value;
+    public T GetComponent<T>() => components.OfType<T>().FirstOrDefault();
 
-    public struct Vector3
+    public T AddComponent<T>() where T : Component, new()
     {
-        public float x, y, z;
+        var c = new T { gameObject = this };
+        components.Add(c);
+        if (c is MonoBehaviour && activeInHierarchy) Engine.Call(c, "Awake");
+        return c;
+    }
+}
 
-        public Vector3(float x, float y, float z)
-        {
-            this.x = x;
-            this.y = y;
-            this.z = z;
-        }
+public class Component : Object
+{
+    public GameObject gameObject { get; internal set; }
+    public Transform transform => gameObject.transform;
 
-        public static Vector3 up => new Vector3(0, 1, 0);
-        public static Vector3 down => new Vector3(0, -1, 0);
-        public static Vector3 right => new Vector3(1, 0, 0);
-        public static Vector3 forward => new Vector3(0, 0, 1);
-        public float this[int axis] => axis == 0 ? x : axis == 1 ? y : z;
-        public static Vector3 operator +(Vector3 a, Vector3 b) => new Vector3(a.x + b.x, a.y + b.y, a.z + b.z);
-        public static Vector3 operator -(Vector3 a, Vector3 b) => new Vector3(a.x - b.x, a.y - b.y, a.z - b.z);
-        public static Vector3 operator *(Vector3 a, float k) => new Vector3(a.x * k, a.y * k, a.z * k);
-        public static Vector3 Cross(Vector3 a, Vector3 b) => new Vector3(a.y * b.z - a.z * b.y, a.z * b.x - a.x * b.z, a.x * b.y - a.y * b.x);
+    internal Component Clone(GameObject owner)
+    {
+        var c = (Component)MemberwiseClone();
+        c.gameObject = owner;
+        owner.components.Add(c);
+        if (c is MonoBehaviour b) b.started = false;
+        return c;
+    }
+}
 
-        public static float Distance(Vector3 a, Vector3 b)
-        {
-            Vector3 d = a - b;
-            return (float)Math.Sqrt(d.x * d.x + d.y * d.y + d.z * d.z);
-        }
+public class MonoBehaviour : Component
+{
+    internal bool started;
+}
+
+public class Transform : Component
+{
+    public Vector3 localPosition;
+    public Quaternion localRotation = Quaternion.identity;
+    public Transform parent { get; private set; }
+    internal List<Transform> children = new List<Transform>();
+
+    public void SetParent(Transform newParent)
+    {
+        parent?.children.Remove(this);
+        parent = newParent;
+        newParent?.children.Add(this);
     }
 
-    public struct Quaternion
+    public Vector3 position
     {
-        public float x, y, z, w;
+        get => parent == null ? localPosition : parent.position + parent.rotation * localPosition;
+        set => localPosition = parent == null ? value : Quaternion.Inverse(parent.rotation) * (value - parent.position);
+    }
 
-        public Quaternion(float x, float y, float z, float w)
+    public Quaternion rotation
+    {
+        get => parent == null ? localRotation : parent.rotation * localRotation;
+        set => localRotation = parent == null ? value : Quaternion.Inverse(parent.rotation) * value;
+    }
+
+    public Vector3 forward => rotation * Vector3.forward;
+
+    public void Rotate(Vector3 eulers, Space relativeTo = Space.Self)
+    {
+        if (relativeTo == Space.Self) localRotation = localRotation * Quaternion.Euler(eulers);
+        else rotation = Quaternion.Euler(eulers) * rotation;
+    }
+}
+
+public enum Space { World, Self }
+
+public struct Vector3
+{
+    public float x, y, z;
+
+    public Vector3(float x, float y, float z) => (this.x, this.y, this.z) = (x, y, z);
+
+    public static Vector3 up => new Vector3(0, 1, 0);
+    public static Vector3 down => new Vector3(0, -1, 0);
+    public static Vector3 right => new Vector3(1, 0, 0);
+    public static Vector3 forward => new Vector3(0, 0, 1);
+    public float this[int axis] => axis == 0 ? x : axis == 1 ? y : z;
+    public static Vector3 operator +(Vector3 a, Vector3 b) => new Vector3(a.x + b.x, a.y + b.y, a.z + b.z);
+    public static Vector3 operator -(Vector3 a, Vector3 b) => new Vector3(a.x - b.x, a.y - b.y, a.z - b.z);
+    public static Vector3 operator *(Vector3 a, float k) => new Vector3(a.x * k, a.y * k, a.z * k);
+    public static Vector3 Cross(Vector3 a, Vector3 b) => new Vector3(a.y * b.z - a.z * b.y, a.z * b.x - a.x * b.z, a.x * b.y - a.y * b.x);
+
+    public static float Distance(Vector3 a, Vector3 b)
+    {
+        Vector3 d = a - b;
+        return (float)Math.Sqrt(d.x * d.x + d.y * d.y + d.z * d.z);
+    }
+}
+
+public struct Quaternion
+{
+    public float x, y, z, w;
+
+    public Quaternion(float x, float y, float z, float w) => (this.x, this.y, this.z, this.w) = (x, y, z, w);
+
+    public static Quaternion identity => new Quaternion(0, 0, 0, 1);
+
+    /// <summary>As in Unity: about z first, then x, then y, in degrees.</summary>
+    public static Quaternion Euler(Vector3 e) => Axis(Vector3.up, e.y) * Axis(Vector3.right, e.x) * Axis(Vector3.forward, e.z);
+
+    static Quaternion Axis(Vector3 a, float degrees)
+    {
+        float half = degrees * (float)Math.PI / 360, s = (float)Math.Sin(half);
+        return new Quaternion(a.x * s, a.y * s, a.z * s, (float)Math.Cos(half));
+    }
+
+    public static Quaternion Inverse(Quaternion q) => new Quaternion(-q.x, -q.y, -q.z, q.w);
+
+    public static Quaternion operator *(Quaternion a, Quaternion b) => new Quaternion(
+        a.w * b.x + a.x * b.w + a.y * b.z - a.z * b.y,
+        a.w * b.y - a.x * b.z + a.y * b.w + a.z * b.x,
+        a.w * b.z + a.x * b.y - a.y * b.x + a.z * b.w,
+        a.w * b.w - a.x * b.x - a.y * b.y - a.z * b.z);
+
+    public static Vector3 operator *(Quaternion q, Vector3 v)
+    {
+        Vector3 u = new Vector3(q.x, q.y, q.z), t = Vector3.Cross(u, v) * 2;
+        return v + t * q.w + Vector3.Cross(u, t);
+    }
+}
+
+public static class Random
+{
+    static System.Random random = new System.Random();
+
+    public static void InitState(int seed) => random = new System.Random(seed);
+    public static int Range(int min, int max) => random.Next(min, max);
+    public static float Range(float min, float max) => min + value * (max - min);
+    public static float value => (float)random.NextDouble();
+}
+
+/// <summary>Kept in a small file in the working folder, so values last from one launch to the next.</summary>
+public static class PlayerPrefs
+{
+    const string Path = "PlayerPrefs.txt";
+    static Dictionary<string, int> prefs;
+
+    static Dictionary<string, int> Prefs => prefs ??= File.Exists(Path)
+        ? File.ReadAllLines(Path).Select(l => l.Split('=')).ToDictionary(p => p[0], p => int.Parse(p[1]))
+        : new Dictionary<string, int>();
+
+    public static int GetInt(string key, int defaultValue = 0) => Prefs.TryGetValue(key, out int value) ? value : defaultValue;
+
+    public static void SetInt(string key, int value)
+    {
+        Prefs[key] = value;
+        Save();
+    }
+
+    public static void DeleteAll()
+    {
+        Prefs.Clear();
+        Save();
+    }
+
+    static void Save() => File.WriteAllLines(Path, Prefs.Select(p => p.Key + "=" + p.Value));
+}
+
+public struct Color
+{
+    public float r, g, b, a;
+
+    public Color(float r, float g, float b, float a) => (this.r, this.g, this.b, this.a) = (r, g, b, a);
+}
+
+public class Material : Object
+{
+    public Color color;
+}
+
+public static class Debug
+{
+    public static void Log(object message) => Console.WriteLine(message);
+}
+
+public class RangeAttribute : Attribute
+{
+    public RangeAttribute(float min, float max) { }
+}
+
+public class HideInInspectorAttribute : Attribute { }
+
+public static class Time
+{
+    public static float fixedDeltaTime = 0.02f;
+}
+
+public class BoxCollider : Component
+{
+    public Vector3 center;
+    public Vector3 size = new Vector3(1, 1, 1);
+    public bool isTrigger;
+
+    /// <summary>Compares the boxes' world centres against their sizes, taken unturned.</summary>
+    internal bool Overlaps(BoxCollider other)
+    {
+        Vector3 d = other.transform.position + other.transform.rotation * other.center - transform.position - transform.rotation * center;
+        return Enumerable.Range(0, 3).All(i => Math.Abs(d[i]) <= (size[i] + other.size[i]) / 2);
+    }
+}
+
+/// <summary>A marker: as in Unity, trigger contacts count only where one side has one.</summary>
+public class Rigidbody : Component { }
+
+public struct RaycastHit
+{
+    public Vector3 point;
+    public BoxCollider collider;
+}
+
+public static class Physics
+{
+    /// <summary>As in Unity, a box that holds the origin is not hit.</summary>
+    public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hit, float maxDistance)
+    {
+        hit = default;
+        foreach (BoxCollider box in Object.FindObjectsOfType<BoxCollider>().Where(b => !b.isTrigger))
         {
-            this.x = x;
-            this.y = y;
-            this.z = z;
-            this.w = w;
-        }
-
-        public static Quaternion identity => new Quaternion(0, 0, 0, 1);
-
-        /// <summary>As in Unity: about z first, then x, then y, in degrees.</summary>
-        public static Quaternion Euler(Vector3 e) => Axis(Vector3.up, e.y) * Axis(Vector3.right, e.x) * Axis(Vector3.forward, e.z);
-
-        static Quaternion Axis(Vector3 a, float degrees)
-        {
-            double half = degrees * Math.PI / 360;
-            float s = (float)Math.Sin(half);
-            return new Quaternion(a.x * s, a.y * s, a.z * s, (float)Math.Cos(half));
-        }
-
-        public static Quaternion Inverse(Quaternion q) => new Quaternion(-q.x, -q.y, -q.z, q.w);
-
-        public static Quaternion operator *(Quaternion a, Quaternion b) => new Quaternion(
-            a.w * b.x + a.x * b.w + a.y * b.z - a.z * b.y,
-            a.w * b.y - a.x * b.z + a.y * b.w + a.z * b.x,
-            a.w * b.z + a.x * b.y - a.y * b.x + a.z * b.w,
-            a.w * b.w - a.x * b.x - a.y * b.y - a.z * b.z);
-
-        public static Vector3 operator *(Quaternion q, Vector3 v)
-        {
-            Vector3 u = new Vector3(q.x, q.y, q.z), t = Vector3.Cross(u, v) * 2;
-            return v + t * q.w + Vector3.Cross(u, t);
-        }
-    }
-
-    public static class Random
-    {
-        static System.Random random = new System.Random();
-
-        public static void InitState(int seed) => random = new System.Random(seed);
-        /// <summary>The upper bound is excluded.</summary>
-        public static int Range(int min, int max) => random.Next(min, max);
-        public static float Range(float min, float max) => min + value * (max - min);
-        public static float value => (float)random.NextDouble();
-    }
-
-    /// <summary>Kept in a small file in the working folder, so values last from one launch to the next.</summary>
-    public static class PlayerPrefs
-    {
-        const string Path = "PlayerPrefs.txt";
-        static Dictionary<string, int> prefs;
-
-        static Dictionary<string, int> Prefs => prefs ??= File.Exists(Path)
-            ? File.ReadAllLines(Path).Select(l => l.Split('=')).ToDictionary(p => p[0], p => int.Parse(p[1]))
-            : new Dictionary<string, int>();
-
-        public static int GetInt(string key, int defaultValue = 0) => Prefs.TryGetValue(key, out int value) ? value : defaultValue;
-
-        public static void SetInt(string key, int value)
-        {
-            Prefs[key] = value;
-            Save();
-        }
-
-        public static void DeleteAll()
-        {
-            Prefs.Clear();
-            Save();
-        }
-
-        static void Save() => File.WriteAllLines(Path, Prefs.Select(p => p.Key + "=" + p.Value));
-    }
-
-    public struct Color
-    {
-        public float r, g, b, a;
-
-        public Color(float r, float g, float b, float a)
-        {
-            this.r = r;
-            this.g = g;
-            this.b = b;
-            this.a = a;
-        }
-    }
-
-    public class Material : Object
-    {
-        public Color color;
-    }
-
-    public static class Debug
-    {
-        public static void Log(object message) => Console.WriteLine(message);
-    }
-
-    public class RangeAttribute : Attribute
-    {
-        public RangeAttribute(float min, float max) { }
-    }
-
-    public class HideInInspectorAttribute : Attribute { }
-
-    public static class Time
-    {
-        public static float fixedDeltaTime = 0.02f;
-    }
-
-    public class BoxCollider : Component
-    {
-        public Vector3 center;
-        public Vector3 size = new Vector3(1, 1, 1);
-        public bool isTrigger;
-
-        /// <summary>Tells whether the world-axis bounds of the two turned boxes overlap.</summary>
-        internal bool Overlaps(BoxCollider other)
-        {
-            Vector3 d = other.Middle() - Middle(), h = Half(), oh = other.Half();
-            return Enumerable.Range(0, 3).All(i => Math.Abs(d[i]) <= h[i] + oh[i]);
-        }
-
-        Vector3 Middle() => transform.position + transform.rotation * center;
-
-        Vector3 Half()
-        {
-            Quaternion r = transform.rotation;
-            Vector3 ex = r * new Vector3(size.x / 2, 0, 0), ey = r * new Vector3(0, size.y / 2, 0), ez = r * new Vector3(0, 0, size.z / 2);
-            return new Vector3(Math.Abs(ex.x) + Math.Abs(ey.x) + Math.Abs(ez.x), Math.Abs(ex.y) + Math.Abs(ey.y) + Math.Abs(ez.y), Math.Abs(ex.z) + Math.Abs(ey.z) + Math.Abs(ez.z));
-        }
-    }
-
-    /// <summary>A marker: as in Unity, trigger contacts count only where one side has one.</summary>
-    public class Rigidbody : Component { }
-
-    public struct RaycastHit
-    {
-        public Vector3 point;
-        public BoxCollider collider;
-    }
-
-    public static class Physics
-    {
-        /// <summary>Casts against the non-trigger boxes, turned ones too; as in Unity, a box that
-        /// holds the origin is not hit.</summary>
-        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hit, float maxDistance)
-        {
-            hit = default;
-            foreach (BoxCollider box in Object.FindObjectsOfType<BoxCollider>().Where(b => !b.isTrigger))
+            Quaternion inverse = Quaternion.Inverse(box.transform.rotation);
+            Vector3 o = inverse * (origin - box.transform.position) - box.center, d = inverse * direction;
+            float near = 0, far = maxDistance;
+            bool inside = true;
+            for (int i = 0; i < 3; i++)
             {
-                Quaternion inverse = Quaternion.Inverse(box.transform.rotation);
-                Vector3 o = inverse * (origin - box.transform.position) - box.center, d = inverse * direction;
-                float near = 0, far = maxDistance;
-                bool inside = true;
-                for (int i = 0; i < 3; i++)
+                float h = box.size[i] / 2;
+                inside &= Math.Abs(o[i]) < h;
+                if (d[i] == 0)
                 {
-                    float h = box.size[i] / 2;
-                    inside &= Math.Abs(o[i]) < h;
-                    if (Math.Abs(d[i]) < 1e-6f)
-                    {
-                        if (Math.Abs(o[i]) > h) far = -1;
-                        continue;
-                    }
-                    float t1 = (-h - o[i]) / d[i], t2 = (h - o[i]) / d[i];
-                    near = Math.Max(near, Math.Min(t1, t2));
-                    far = Math.Min(far, Math.Max(t1, t2));
+                    if (Math.Abs(o[i]) > h) far = -1;
+                    continue;
                 }
-                if (!inside && near <= far)
-                {
-                    maxDistance = near;
-                    hit = new RaycastHit { point = origin + direction * near, collider = box };
-                }
+                float t1 = (-h - o[i]) / d[i], t2 = (h - o[i]) / d[i];
+                near = Math.Max(near, Math.Min(t1, t2));
+                far = Math.Min(far, Math.Max(t1, t2));
             }
-            return hit.collider != null;
+            if (!inside && near <= far)
+            {
+                maxDistance = near;
+                hit = new RaycastHit { point = origin + direction * near, collider = box };
+            }
         }
-    }
-
-    public static class Social
-    {
-        public static ISocialPlatform Active;
-        public static ILocalUser localUser => Active.localUser;
-        public static void ReportScore(long score, string board, Action<bool> callback) => Active.ReportScore(score, board, callback);
-        public static void ReportProgress(string achievementID, double progress, Action<bool> callback) => Active.ReportProgress(achievementID, progress, callback);
-        public static void ShowAchievementsUI() => Active.ShowAchievementsUI();
-    }
-
-    /// <summary>The host's side of Unity's player loop. Lifecycle methods are private and found by
-    /// reflection.</summary>
-    public static class Engine
-    {
-        internal static List<GameObject> objects = new List<GameObject>();
-        internal static List<GameObject> destroying = new List<GameObject>();
-        static HashSet<(BoxCollider, BoxCollider)> contacts = new HashSet<(BoxCollider, BoxCollider)>();
-
-        /// <summary>Starts afresh as a new launch: no live objects, no active social platform, a new
-        /// ad singleton. PlayerPrefs stay.</summary>
-        public static void NewLaunch()
-        {
-            objects.Clear();
-            destroying.Clear();
-            contacts.Clear();
-            Social.Active = null;
-            GoogleMobileAds.Api.RewardBasedVideoAd.Instance = new GoogleMobileAds.Api.RewardBasedVideoAd();
-        }
-
-        /// <summary>Runs one frame of Time.fixedDeltaTime: pending Starts, FixedUpdate, trigger
-        /// contacts, Update, then the deferred destroys.</summary>
-        public static void Frame()
-        {
-            MonoBehaviour[] pending;
-            while ((pending = Live(false)).Length > 0)
-                foreach (MonoBehaviour b in pending)
-                {
-                    b.started = true;
-                    Call(b, "Start");
-                }
-            foreach (MonoBehaviour b in Live(true)) Call(b, "FixedUpdate");
-            Triggers();
-            foreach (MonoBehaviour b in Live(true)) Call(b, "Update");
-            foreach (GameObject g in destroying) Kill(g);
-            destroying.Clear();
-            objects.RemoveAll(g => g.destroyed);
-        }
-
-        static MonoBehaviour[] Live(bool started) => Object.FindObjectsOfType<MonoBehaviour>().Where(b => b.started == started).ToArray();
-
-        static void Kill(GameObject g)
-        {
-            g.destroyed = true;
-            foreach (Transform child in g.transform.children) Kill(child.gameObject);
-        }
-
-        /// <summary>Raises OnTriggerEnter() once per new contact of a trigger box with a box on a
-        /// body.</summary>
-        static void Triggers()
-        {
-            BoxCollider[] boxes = Object.FindObjectsOfType<BoxCollider>();
-            var now = new HashSet<(BoxCollider, BoxCollider)>();
-            foreach (BoxCollider a in boxes.Where(b => b.gameObject.GetComponent<Rigidbody>() != null))
-                foreach (BoxCollider b in boxes)
-                    if (a != b && (a.isTrigger || b.isTrigger) && a.Overlaps(b) && now.Add((a, b)) && !contacts.Contains((a, b)))
-                        foreach (Component c in a.gameObject.components.Concat(b.gameObject.components).ToList())
-                            Call(c, "OnTriggerEnter");
-            contacts = now;
-        }
-
-        internal static void Call(Component c, string method) =>
-            c.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, Type.EmptyTypes)?.Invoke(c, null);
+        return hit.collider != null;
     }
 }
 
-namespace UnityEngine.UI
+public static class Social
 {
-    public class Text : Component
-    {
-        public string text;
-    }
+    public static ISocialPlatform Active;
+    public static ILocalUser localUser => Active.localUser;
+    public static void ReportScore(long score, string board, Action<bool> callback) => Active.ReportScore(score, board, callback);
+    public static void ReportProgress(string achievementID, double progress, Action<bool> callback) => Active.ReportProgress(achievementID, progress, callback);
+    public static void ShowAchievementsUI() => Active.ShowAchievementsUI();
 }
 
-namespace UnityEngine.SocialPlatforms
+/// <summary>The host's side of Unity's player loop; lifecycle methods are found by reflection.</summary>
+public static class Engine
 {
-    public interface ILocalUser
+    internal static List<GameObject> objects = new List<GameObject>();
+    internal static List<GameObject> destroying = new List<GameObject>();
+    static HashSet<(BoxCollider, BoxCollider)> contacts = new HashSet<(BoxCollider, BoxCollider)>();
+
+    /// <summary>Starts afresh as a new launch; PlayerPrefs stay.</summary>
+    public static void NewLaunch()
     {
-        void Authenticate(Action<bool> callback);
-        bool authenticated { get; }
+        objects.Clear();
+        destroying.Clear();
+        contacts.Clear();
+        Social.Active = null;
+        GoogleMobileAds.Api.RewardBasedVideoAd.Instance = new GoogleMobileAds.Api.RewardBasedVideoAd();
     }
 
-    public interface ISocialPlatform
+    /// <summary>Runs one frame of Time.fixedDeltaTime.</summary>
+    public static void Frame()
     {
-        ILocalUser localUser { get; }
-        void ReportScore(long score, string board, Action<bool> callback);
-        void ReportProgress(string achievementID, double progress, Action<bool> callback);
-        void ShowAchievementsUI();
+        MonoBehaviour[] pending;
+        while ((pending = Live(false)).Length > 0)
+            foreach (MonoBehaviour b in pending)
+            {
+                b.started = true;
+                Call(b, "Start");
+            }
+        foreach (MonoBehaviour b in Live(true)) Call(b, "FixedUpdate");
+        Triggers();
+        foreach (MonoBehaviour b in Live(true)) Call(b, "Update");
+        foreach (GameObject g in destroying) Kill(g);
+        destroying.Clear();
+        objects.RemoveAll(g => g.destroyed);
     }
+
+    static MonoBehaviour[] Live(bool started) => Object.FindObjectsOfType<MonoBehaviour>().Where(b => b.started == started).ToArray();
+
+    static void Kill(GameObject g)
+    {
+        g.destroyed = true;
+        foreach (Transform child in g.transform.children) Kill(child.gameObject);
+    }
+
+    /// <summary>Raises OnTriggerEnter() once per new contact of a trigger with a body's box.</summary>
+    static void Triggers()
+    {
+        BoxCollider[] boxes = Object.FindObjectsOfType<BoxCollider>();
+        var now = new HashSet<(BoxCollider, BoxCollider)>();
+        foreach (BoxCollider a in boxes.Where(b => b.gameObject.GetComponent<Rigidbody>() != null))
+            foreach (BoxCollider b in boxes)
+                if (a != b && (a.isTrigger || b.isTrigger) && a.Overlaps(b) && now.Add((a, b)) && !contacts.Contains((a, b)))
+                    foreach (Component c in a.gameObject.components.Concat(b.gameObject.components).ToList())
+                        Call(c, "OnTriggerEnter");
+        contacts = now;
+    }
+
+    internal static void Call(Component c, string method) =>
+        c.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, Type.EmptyTypes)?.Invoke(c, null);
 }
