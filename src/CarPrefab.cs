@@ -7,7 +7,7 @@ public class CarPrefab : MonoBehaviour
     /// multipliers when it spawns a car.
     /// </summary>
     [Range(0.9f, 2)]
-    public float speed = 0.1f;
+    public float speed = 1;
     [Range(0.9f, 2)]
     public float handling = 1;
 }

@@ -16,9 +16,9 @@ public class CoinManager : MonoBehaviour
 
     public void SpawnNewCoin(Road road)
     {
-        // Integer Range excludes the upper bound, so the roll is 1 to 99; a changePercentage of 30
+        // Integer Range excludes the upper bound, so the roll is 1 to 100; a changePercentage of 30
         // spawns on rolls 1 to 30, and 0 never spawns.
-        int num = Random.Range(1, 100);
+        int num = Random.Range(1, 101);
         if(num <= changePercentage)
         {
             Vector3 attachPoint = road.attachpoint.position;

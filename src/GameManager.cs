@@ -162,7 +162,7 @@ public class GameManager : MonoBehaviour
         playerScript.carModel = newCar.GetComponent<CarPrefab>();
         scoreText.text = "0";
         timeToNextScore = 1;
-        GameStart = true;
+        GameStart = false;
         mapManager.player = player;
         mapManager.RestartMenu();
         TimeChanger.instance.ChangeTime();

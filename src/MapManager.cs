@@ -56,7 +56,7 @@ public class MapManager : MonoBehaviour
 
     void SpawnRoad()
     {
-        int randomValue = Random.Range(0, roadPrefabs.Count - 1);
+        int randomValue = Random.Range(0, roadPrefabs.Count);
         GameObject tempGo = Instantiate(roadPrefabs[randomValue], allRoads[allRoads.Count - 1].GetComponent<Road>().attachpoint.position, allRoads[allRoads.Count - 1].GetComponent<Road>().attachpoint.rotation, MapGO.transform);
         
         if (tempGo.GetComponent<Road>().attachpoint.forward.z < 0)
