@@ -8,6 +8,8 @@ using GoogleMobileAds.Api;
 public class AdsManager : MonoBehaviour
 {
     private RewardBasedVideoAd rewardBasedVideo;
+    // What the video being shown is for: a revive, or else coins.
+    private bool revive;
 
     private void Start()
     {
@@ -51,7 +53,11 @@ public class AdsManager : MonoBehaviour
 
     public void ShowAd(bool revive) 
     {
-        
+        if (this.rewardBasedVideo.IsLoaded())
+        {
+            this.revive = revive;
+            this.rewardBasedVideo.Show();
+        }
     }
 
     public void HandleRewardBasedVideoLoaded(object sender, System.EventArgs args)
@@ -72,10 +78,19 @@ public class AdsManager : MonoBehaviour
 
     public void HandleRewardBasedVideoClosed(object sender, System.EventArgs args)
     {
+        this.requestVideo();
     }
 
     public void HandleRewardBasedVideoRewarded(object sender, Reward args)
     {
+        if (this.revive)
+        {
+            // The run goes on with its score.
+            GameManager.instance.SpawnPlayer();
+            MapManager.instance.StartGame();
+        }
+        else
+            GameManager.instance.ChangeMoney(PlayerPrefs.GetInt("Money") + (int)args.Amount);
     }
    
     public void HandleRewardBasedVideoLeftApplication(object sender, System.EventArgs args)
