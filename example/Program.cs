@@ -1,5 +1,5 @@
-// Plays Unity's part for the game's scripts and no more: builds what the game's scene would hold,
-// runs frames, and presses the UI buttons named on standard input.
+// Plays Unity's part: builds what the game's scene would hold, runs frames, and presses the UI
+// buttons named on standard input.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -24,8 +24,7 @@ public static class Scene
         mapManager.roadPrefabs.Add(Piece("Turn", new Vector3(-2, 0, 2), -90));
         CoinManager coinManager = new GameObject("CoinManager").AddComponent<CoinManager>();
         coinManager.changePercentage = 30;
-        coinManager.coinPrefab = Prefab("Coin", new Vector3(0, 0, 0), new Vector3(0.5f, 0.5f, 0.5f));
-        coinManager.coinPrefab.GetComponent<BoxCollider>().isTrigger = true;
+        coinManager.coinPrefab = Prefab("Coin", new Vector3(0, 0, 0), new Vector3(0.5f, 0.5f, 0.5f), true);
         coinManager.coinPrefab.AddComponent<Coin>().rotateSpeed = 5;
         new GameObject("GPGames").AddComponent<GPGames>();
         new GameObject("AdsManager").AddComponent<AdsManager>();
@@ -36,7 +35,7 @@ public static class Scene
         game.highScoreText = new GameObject("Best").AddComponent<Text>();
         game.moneyText = new GameObject("Money").AddComponent<Text>();
         game.mapManager = mapManager;
-        game.playerPrefab = Prefab("Player", new Vector3(0, 0.5f, 0), new Vector3(1, 1, 1));
+        game.playerPrefab = Prefab("Player", new Vector3(0, 0.5f, 0), new Vector3(1, 1, 1), false);
         game.playerPrefab.AddComponent<Player>();
         game.playerPrefab.AddComponent<Rigidbody>();
         game.carPrefab = new GameObject("Car");
@@ -45,21 +44,19 @@ public static class Scene
         game.carMat = new Material();
     }
 
-    static GameObject Prefab(string name, Vector3 center, Vector3 size)
+    static GameObject Prefab(string name, Vector3 center, Vector3 size, bool isTrigger)
     {
         GameObject prefab = new GameObject(name);
         prefab.SetActive(false);
         BoxCollider box = prefab.AddComponent<BoxCollider>();
-        box.center = center;
-        box.size = size;
+        (box.center, box.size, box.isTrigger) = (center, size, isTrigger);
         return prefab;
     }
 
-    /// <summary>A piece 4 long and 4 wide from its origin along z; the next one attaches at
-    /// attach, turned by turn degrees.</summary>
+    /// <summary>4 by 4 from its origin along z; the next piece attaches at attach, turned by turn.</summary>
     static GameObject Piece(string name, Vector3 attach, float turn)
     {
-        GameObject piece = Prefab(name, new Vector3(0, 0, 2), new Vector3(4, 0.2f, 4));
+        GameObject piece = Prefab(name, new Vector3(0, 0, 2), new Vector3(4, 0.2f, 4), false);
         GameObject point = new GameObject("AttachPoint");
         point.transform.SetParent(piece.transform);
         point.transform.localPosition = attach;
@@ -71,8 +68,6 @@ public static class Scene
 
 public static class Program
 {
-    /// <summary>Reads "wait N" or "Type.method [arg]" a line at a time; an optional argument seeds
-    /// Random.</summary>
     public static void Main(string[] args)
     {
         if (args.Length > 0) UnityEngine.Random.InitState(int.Parse(args[0]));
@@ -104,11 +99,9 @@ public static class Program
         string[] name = words[0].Split('.');
         MonoBehaviour target = UnityEngine.Object.FindObjectsOfType<MonoBehaviour>().First(b => b.GetType().Name == name[0]);
         MethodInfo method = target.GetType().GetMethod(name[1]);
-        ParameterInfo[] parameters = method.GetParameters();
-        method.Invoke(target, words.Skip(1).Select((arg, i) => Convert.ChangeType(arg, parameters[i].ParameterType)).ToArray());
+        method.Invoke(target, words.Skip(1).Select((arg, i) => Convert.ChangeType(arg, method.GetParameters()[i].ParameterType)).ToArray());
     }
 
-    /// <summary>One line of what the screen shows.</summary>
     static void Show()
     {
         GameManager game = GameManager.instance;

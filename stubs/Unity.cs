@@ -13,7 +13,7 @@ public class Object
 {
     public string name;
 
-    /// <summary>A copy's fields that point inside the copied hierarchy point at their counterparts.</summary>
+    // A copy's fields that point inside the copied hierarchy point at their counterparts.
     public static GameObject Instantiate(GameObject original, Transform parent)
     {
         var map = new Dictionary<object, object>();
@@ -52,7 +52,7 @@ public class Object
         return copy;
     }
 
-    /// <summary>Takes effect at the end of the frame, children too.</summary>
+    // Takes effect at the end of the frame, children too.
     public static void Destroy(Object obj)
     {
         if (obj != null) Engine.destroying.Add((GameObject)obj);
@@ -178,7 +178,7 @@ public struct Quaternion
 
     public static Quaternion identity => new Quaternion(0, 0, 0, 1);
 
-    /// <summary>As in Unity: about z first, then x, then y, in degrees.</summary>
+    // As in Unity: about z first, then x, then y, in degrees.
     public static Quaternion Euler(Vector3 e) => Axis(Vector3.up, e.y) * Axis(Vector3.right, e.x) * Axis(Vector3.forward, e.z);
 
     static Quaternion Axis(Vector3 a, float degrees)
@@ -212,7 +212,7 @@ public static class Random
     public static float value => (float)random.NextDouble();
 }
 
-/// <summary>Kept in a small file in the working folder, so values last from one launch to the next.</summary>
+// Kept in a small file in the working folder, so values last from one launch to the next.
 public static class PlayerPrefs
 {
     const string Path = "PlayerPrefs.txt";
@@ -274,7 +274,7 @@ public class BoxCollider : Component
     public Vector3 size = new Vector3(1, 1, 1);
     public bool isTrigger;
 
-    /// <summary>Compares the boxes' world centres against their sizes, taken unturned.</summary>
+    // Compares the boxes' world centres against their sizes, taken unturned.
     internal bool Overlaps(BoxCollider other)
     {
         Vector3 d = other.transform.position + other.transform.rotation * other.center - transform.position - transform.rotation * center;
@@ -282,7 +282,7 @@ public class BoxCollider : Component
     }
 }
 
-/// <summary>A marker: as in Unity, trigger contacts count only where one side has one.</summary>
+// A marker: as in Unity, trigger contacts count only where one side has one.
 public class Rigidbody : Component { }
 
 public struct RaycastHit
@@ -293,7 +293,7 @@ public struct RaycastHit
 
 public static class Physics
 {
-    /// <summary>As in Unity, a box that holds the origin is not hit.</summary>
+    // As in Unity, a box that holds the origin is not hit.
     public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hit, float maxDistance)
     {
         hit = default;
@@ -335,14 +335,14 @@ public static class Social
     public static void ShowAchievementsUI() => Active.ShowAchievementsUI();
 }
 
-/// <summary>The host's side of Unity's player loop; lifecycle methods are found by reflection.</summary>
+// The host's side of Unity's player loop; lifecycle methods are found by reflection.
 public static class Engine
 {
     internal static List<GameObject> objects = new List<GameObject>();
     internal static List<GameObject> destroying = new List<GameObject>();
     static HashSet<(BoxCollider, BoxCollider)> contacts = new HashSet<(BoxCollider, BoxCollider)>();
 
-    /// <summary>Starts afresh as a new launch; PlayerPrefs stay.</summary>
+    // Starts afresh as a new launch; PlayerPrefs stay.
     public static void NewLaunch()
     {
         objects.Clear();
@@ -352,7 +352,7 @@ public static class Engine
         GoogleMobileAds.Api.RewardBasedVideoAd.Instance = new GoogleMobileAds.Api.RewardBasedVideoAd();
     }
 
-    /// <summary>Runs one frame of Time.fixedDeltaTime.</summary>
+    // Runs one frame of Time.fixedDeltaTime.
     public static void Frame()
     {
         MonoBehaviour[] pending;
@@ -378,7 +378,7 @@ public static class Engine
         foreach (Transform child in g.transform.children) Kill(child.gameObject);
     }
 
-    /// <summary>Raises OnTriggerEnter() once per new contact of a trigger with a body's box.</summary>
+    // Raises OnTriggerEnter() once per new contact of a trigger with a body's box.
     static void Triggers()
     {
         BoxCollider[] boxes = Object.FindObjectsOfType<BoxCollider>();
