@@ -64,7 +64,6 @@ public class Object
 
 public class GameObject : Object
 {
-    internal bool destroyed;
     internal List<Component> components = new List<Component>();
     public readonly Transform transform;
 
@@ -77,7 +76,7 @@ public class GameObject : Object
 
     public GameObject gameObject => this;
     public bool activeSelf { get; internal set; } = true;
-    public bool activeInHierarchy => activeSelf && !destroyed && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
+    public bool activeInHierarchy => activeSelf && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
     public void SetActive(bool value) => activeSelf = value;
     public T GetComponent<T>() => components.OfType<T>().FirstOrDefault();
 
@@ -367,14 +366,13 @@ public static class Engine
         foreach (MonoBehaviour b in Live(true)) Call(b, "Update");
         foreach (GameObject g in destroying) Kill(g);
         destroying.Clear();
-        objects.RemoveAll(g => g.destroyed);
     }
 
     static MonoBehaviour[] Live(bool started) => Object.FindObjectsOfType<MonoBehaviour>().Where(b => b.started == started).ToArray();
 
     static void Kill(GameObject g)
     {
-        g.destroyed = true;
+        objects.Remove(g);
         foreach (Transform child in g.transform.children) Kill(child.gameObject);
     }
 
