@@ -384,7 +384,7 @@ public static class Engine
         foreach (BoxCollider a in boxes.Where(b => b.gameObject.GetComponent<Rigidbody>() != null))
             foreach (BoxCollider b in boxes)
                 if (a != b && (a.isTrigger || b.isTrigger) && a.Overlaps(b) && now.Add((a, b)) && !contacts.Contains((a, b)))
-                    foreach (Component c in a.gameObject.components.Concat(b.gameObject.components).ToList())
+                    foreach (Component c in a.gameObject.components.Concat(b.gameObject.components))
                         Call(c, "OnTriggerEnter");
         contacts = now;
     }
