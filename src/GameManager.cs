@@ -161,6 +161,7 @@ public class GameManager : MonoBehaviour
         playerScript.movementMult = newCar.GetComponent<CarPrefab>().speed;
         playerScript.carModel = newCar.GetComponent<CarPrefab>();
         scoreText.text = "0";
+        score = 0;
         timeToNextScore = 1;
         GameStart = false;
         mapManager.player = player;
