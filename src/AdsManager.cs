@@ -13,8 +13,8 @@ public class AdsManager : MonoBehaviour
 
     private void Start()
     {
-        // RewardBasedVideoAd.Instance is a shared singleton, so every Start that runs adds another
-        // set of handlers to the same object.
+        // RewardBasedVideoAd.Instance is a shared singleton, so OnDestroy takes these handlers off
+        // it again.
         this.rewardBasedVideo = RewardBasedVideoAd.Instance;
         // Called when an ad request has successfully loaded.
         this.rewardBasedVideo.OnAdLoaded += this.HandleRewardBasedVideoLoaded;
@@ -34,6 +34,17 @@ public class AdsManager : MonoBehaviour
         // Handlers are attached before the first request so the load or failure of that request is
         // not missed.
         this.requestVideo();
+    }
+
+    private void OnDestroy()
+    {
+        this.rewardBasedVideo.OnAdLoaded -= this.HandleRewardBasedVideoLoaded;
+        this.rewardBasedVideo.OnAdFailedToLoad -= this.HandleRewardBasedVideoFailedToLoad;
+        this.rewardBasedVideo.OnAdOpening -= this.HandleRewardBasedVideoOpened;
+        this.rewardBasedVideo.OnAdStarted -= this.HandleRewardBasedVideoStarted;
+        this.rewardBasedVideo.OnAdRewarded -= this.HandleRewardBasedVideoRewarded;
+        this.rewardBasedVideo.OnAdClosed -= this.HandleRewardBasedVideoClosed;
+        this.rewardBasedVideo.OnAdLeavingApplication -= this.HandleRewardBasedVideoLeftApplication;
     }
 
     /// <summary>
