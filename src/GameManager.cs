@@ -41,7 +41,7 @@ public class GameManager : MonoBehaviour
         Destroy(player);
         GameObject newPlayer = Instantiate(playerPrefab, new Vector3(0, 4, 0), Quaternion.identity);
         // The car is a child of the player so it follows the player's movement.
-        GameObject newCar = Instantiate(carPrefab,newPlayer.transform) as GameObject;
+        GameObject newCar = Instantiate(carPrefab,newPlayer.transform);
         playerScript = newPlayer.GetComponent<Player>();
         playerScript.rotateMult = newCar.GetComponent<CarPrefab>().handling;
         playerScript.movementMult = newCar.GetComponent<CarPrefab>().speed;
@@ -127,7 +127,7 @@ public class GameManager : MonoBehaviour
     public void Restart() {
         Destroy(player);
         GameObject newPlayer = Instantiate(playerPrefab, new Vector3(0, 4, 0), Quaternion.identity);
-        GameObject newCar = Instantiate(carPrefab, newPlayer.transform) as GameObject;
+        GameObject newCar = Instantiate(carPrefab, newPlayer.transform);
         player = newPlayer;
         playerScript = newPlayer.GetComponent<Player>();
         playerScript.rotateMult = newCar.GetComponent<CarPrefab>().handling;
@@ -154,7 +154,7 @@ public class GameManager : MonoBehaviour
     public void ToMenu() {
         Destroy(player);
         GameObject newPlayer = Instantiate(playerPrefab, new Vector3(0, 4, 0), Quaternion.identity);
-        GameObject newCar = Instantiate(carPrefab, newPlayer.transform) as GameObject;
+        GameObject newCar = Instantiate(carPrefab, newPlayer.transform);
         player = newPlayer;
         playerScript = newPlayer.GetComponent<Player>();
         playerScript.rotateMult = newCar.GetComponent<CarPrefab>().handling;
