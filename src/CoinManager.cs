@@ -24,7 +24,7 @@ public class CoinManager : MonoBehaviour
             Vector3 attachPoint = road.attachpoint.position;
             attachPoint.y = attachPoint.y + 0.3f;
             // Parented to the attach point so the coin is destroyed along with its road piece.
-            GameObject obj = Instantiate(coinPrefab, attachPoint, Quaternion.Euler(new Vector3(0, 0, 90)), road.attachpoint);
+            Instantiate(coinPrefab, attachPoint, Quaternion.Euler(new Vector3(0, 0, 90)), road.attachpoint);
             
         }
     }

@@ -74,8 +74,7 @@ public class GameManager : MonoBehaviour
     public void CreateCarMaterial(Material oldMat)
     {
         // Each component is in 0 to 1; alpha 1 keeps it opaque.
-        Color temp = new Color(Random.value, Random.value, Random.value, 1.0f);
-        oldMat.color = temp;
+        oldMat.color = new Color(Random.value, Random.value, Random.value, 1.0f);
     }
 
     private void FixedUpdate()

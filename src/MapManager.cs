@@ -61,7 +61,7 @@ public class MapManager : MonoBehaviour
         
         if (tempGo.GetComponent<Road>().attachpoint.forward.z < 0)
         {
-            tempGo.gameObject.transform.Rotate(new Vector3(0, 0, 180));
+            tempGo.transform.Rotate(new Vector3(0, 0, 180));
         }
         AddRoad(tempGo);
         // Only gameplay pieces can carry a coin.

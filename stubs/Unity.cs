@@ -74,7 +74,6 @@ public class GameObject : Object
         Engine.objects.Add(this);
     }
 
-    public GameObject gameObject => this;
     public bool activeSelf { get; internal set; } = true;
     public bool activeInHierarchy => activeSelf && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
     public void SetActive(bool value) => activeSelf = value;
