@@ -4,14 +4,14 @@ using GooglePlayGames;
 using UnityEngine;
 using Xunit;
 
-public class JobTests
+public class GameTests
 {
     static GameManager Game => GameManager.instance;
     static Transform Car => Game.player.transform;
     static int Score => int.Parse(Game.scoreText.text);
     static PlayGamesPlatform Games => (PlayGamesPlatform)Social.Active;
 
-    public JobTests()
+    public GameTests()
     {
         PlayerPrefs.DeleteAll();
         Random.InitState(1);
