@@ -18,7 +18,7 @@ public class GameManager : MonoBehaviour
     [HideInInspector]
     public GameObject carPrefab;
     Player playerScript;
-    float timeToNextScore = 1;
+    float nextScoreZ = 1;
     long score = 0;
     public Material carMat;
     void Start()
@@ -49,7 +49,7 @@ public class GameManager : MonoBehaviour
         playerScript.carModel = newCar.GetComponent<CarPrefab>();
         
 
-        timeToNextScore = 1;
+        nextScoreZ = 1;
 
         // Must be set before RestartMenu, which hands this reference to every new road piece.
         mapManager.player = player;
@@ -84,12 +84,12 @@ public class GameManager : MonoBehaviour
             // One point per unit of forward travel. The next threshold is measured from the
             // current position, so z=5.3 sets it to 6.3, and a long jump within one step still
             // earns only one point.
-            if (player.transform.position.z > timeToNextScore)
+            if (player.transform.position.z > nextScoreZ)
             {
                 // The on-screen text and score are incremented together and must stay in step; Die
                 // reads the text.
                 scoreText.text = (int.Parse(scoreText.text) + 1).ToString();
-                timeToNextScore = player.transform.position.z + 1.0f;
+                nextScoreZ = player.transform.position.z + 1.0f;
                 score++;
                 // Speeds up steadily, for example by 0.1 after 100 points.
                 playerScript.speedMult += 0.001f;
@@ -134,7 +134,7 @@ public class GameManager : MonoBehaviour
         playerScript.carModel = newCar.GetComponent<CarPrefab>();
         scoreText.text = "0";
         score = 0;
-        timeToNextScore = 1;
+        nextScoreZ = 1;
         GameStart = true;
         mapManager.player = player;
         mapManager.Restart();
@@ -161,7 +161,7 @@ public class GameManager : MonoBehaviour
         playerScript.carModel = newCar.GetComponent<CarPrefab>();
         scoreText.text = "0";
         score = 0;
-        timeToNextScore = 1;
+        nextScoreZ = 1;
         GameStart = false;
         mapManager.player = player;
         mapManager.RestartMenu();
